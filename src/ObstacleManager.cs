@@ -48,7 +48,7 @@ public class ObstacleManager : MonoBehaviour
         if (gameOver)
             return;
 
-        int prefabIndex = UnityEngine.Random.Range(0, obstaclePrefabs.Length-1);
+        int prefabIndex = UnityEngine.Random.Range(0, obstaclePrefabs.Length);
         GameObject newObstacle = Instantiate(obstaclePrefabs[prefabIndex]);
         // Whole-number X from -12 to 12 and Z from -8 to 8, on the same one-unit grid as the
         // formation preview.
