@@ -200,7 +200,7 @@ public static class Host
 
     static void Click(string method)
     {
-        MonoBehaviour target = Engine.Behaviours().FirstOrDefault(b => b.GetType().GetMethod(method) != null);
+        MonoBehaviour target = Engine.Active<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod(method) != null);
         if (target == null)
         {
             Console.WriteLine("No button does " + method);
@@ -214,7 +214,7 @@ public static class Host
     {
         foreach (GameObject g in Engine.scene.Where(g => g.transform.parent == null && g.activeInHierarchy))
             Console.WriteLine($"{g.name} at {g.transform.position}, turned {g.transform.rotation.eulerAngles}, {g.transform.childCount} children");
-        foreach (Text t in Engine.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Text>()).Where(t => t != null))
+        foreach (Text t in Engine.Active<Text>())
             Console.WriteLine("Text: " + t.text);
     }
 }

@@ -40,15 +40,15 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += Time.deltaTime;
-            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
+            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.started))
             {
                 b.started = true;
                 Call(b, "Start");
             }
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started))
                 Call(b, "FixedUpdate");
             Simulate();
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started))
                 Call(b, "Update");
             foreach (var r in routines.ToArray())
                 if (r.owner == null || !Step(r.routine))
@@ -72,9 +72,12 @@ namespace UnityEngine
             }
         }
 
-        public static List<MonoBehaviour> Behaviours()
+        /// <summary>
+        /// Every component of type T on the active objects of the loaded scene, in scene order.
+        /// </summary>
+        public static List<T> Active<T>() where T : Component
         {
-            return scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
         }
 
         /// <summary>
@@ -135,8 +138,7 @@ namespace UnityEngine
         /// </summary>
         static void Simulate()
         {
-            List<GameObject> live = scene.Where(g => g.activeInHierarchy).ToList();
-            foreach (Rigidbody body in live.Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null && !b.isKinematic))
+            foreach (Rigidbody body in Active<Rigidbody>().Where(b => !b.isKinematic))
             {
                 body.velocity += Vector3.up * (-9.81f * Time.deltaTime);
                 body.transform.position += body.velocity * Time.deltaTime;
@@ -144,7 +146,7 @@ namespace UnityEngine
                 body.transform.Rotate(body.spin, Time.deltaTime * 57.3f);
             }
 
-            List<Collider> colliders = live.SelectMany(g => g.components.OfType<Collider>()).ToList();
+            List<Collider> colliders = Active<Collider>();
             List<Collider> solids = colliders.Where(c => !c.isTrigger).ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider trigger in colliders.Where(c => c.isTrigger))

@@ -60,10 +60,7 @@ namespace UnityEngine
         /// </summary>
         public static void Destroy(GameObject obj) => Engine.doomed.Add(obj);
 
-        public static T FindObjectOfType<T>() where T : Component
-        {
-            return Engine.scene.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
-        }
+        public static T FindObjectOfType<T>() where T : Component => Engine.Active<T>().FirstOrDefault();
     }
 
     public class GameObject : Object

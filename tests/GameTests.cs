@@ -22,7 +22,7 @@ public class GameTests
 
     static string Score => Find<GameMaster>().playerScoreHUD.text;
 
-    static List<Obstacle> Obstacles() => Engine.scene.Select(g => g.GetComponent<Obstacle>()).Where(o => o != null).ToList();
+    static List<Obstacle> Obstacles() => Engine.Active<Obstacle>();
 
     /// <summary>
     /// Starts a game and runs its first frame, in which the first obstacle spawns.
