@@ -46,7 +46,8 @@ public class Clouds: MonoBehaviour
 
     private void Update()
     {
-        for (int i = 0; i < activeClouds.Count; i++)
+        // Backwards, so removing a cloud skips none of the others.
+        for (int i = activeClouds.Count - 1; i >= 0; i--)
         {
             // Moves 1 unit per frame, so the rise speed follows the frame rate.
             activeClouds[i].transform.Translate(Vector3.up * fallSpeed);

@@ -143,7 +143,9 @@ public class FormationManager : MonoBehaviour
     void UpdateFormation()
     {
         // The committed formation is a copy, so later preview moves don't shift the divers'
-        // targets.
+        // targets. It replaces the copy of the commit before.
+        if (activeFormation != null)
+            Destroy(activeFormation);
         activeFormation = Instantiate(previewFormation);
         activeFormation.transform.position = previewFormation.transform.position;
 

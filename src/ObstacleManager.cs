@@ -38,6 +38,11 @@ public class ObstacleManager : MonoBehaviour
         GameMaster.OnGameOver += GameOver;
     }
 
+    private void OnDisable()
+    {
+        GameMaster.OnGameOver -= GameOver;
+    }
+
     private void GameOver()
     {
         gameOver = true;
@@ -66,7 +71,8 @@ public class ObstacleManager : MonoBehaviour
 
     private void FixedUpdate()
     {
-        for (int i = 0; i < activeObstacles.Count; i++)
+        // Backwards, so despawning an obstacle skips none of the others.
+        for (int i = activeObstacles.Count - 1; i >= 0; i--)
         {
             // Moves 1 unit per FixedUpdate, so speed follows the physics step.
             activeObstacles[i].transform.Translate(Vector3.up * fallSpeed);

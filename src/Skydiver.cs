@@ -36,14 +36,19 @@ public class Skydiver : MonoBehaviour
             if (targetTransform != null)
             {
                 transform.position = Vector3.SmoothDamp(transform.position, targetTransform.position, ref posVel, moveTime);
-                transform.rotation = Quaternion.Euler(Vector3.SmoothDamp(transform.rotation.eulerAngles, targetTransform.rotation.eulerAngles, ref rotVel, moveTime));
+                // Each angle eases the short way round, so 350 to 0 turns 10 degrees and not 350.
+                Vector3 rotation = transform.rotation.eulerAngles;
+                Vector3 targetRotation = targetTransform.rotation.eulerAngles;
+                transform.rotation = Quaternion.Euler(new Vector3(Mathf.SmoothDampAngle(rotation.x, targetRotation.x, ref rotVel.x, moveTime),
+                    Mathf.SmoothDampAngle(rotation.y, targetRotation.y, ref rotVel.y, moveTime), Mathf.SmoothDampAngle(rotation.z, targetRotation.z, ref rotVel.z, moveTime)));
             }
 
             // The wobble turns only the first child, leaving the root free to follow the target.
             GameObject graphicsObject = transform.GetChild(0).gameObject;
             float x = (Mathf.PerlinNoise(noiseSeed + Time.time, 0.01f + noiseSeed) - 0.5f) * noiseScale;
-            float y = (Mathf.PerlinNoise(noiseSeed + Time.time, 0.01f + noiseSeed) - 0.5f) * noiseScale;
-            float z = (Mathf.PerlinNoise(noiseSeed + Time.time, 0.01f + noiseSeed) - 0.5f) * noiseScale;
+            // Each axis reads its own row of noise, a whole unit apart, so the axes wobble apart.
+            float y = (Mathf.PerlinNoise(noiseSeed + Time.time, 1.01f + noiseSeed) - 0.5f) * noiseScale;
+            float z = (Mathf.PerlinNoise(noiseSeed + Time.time, 2.01f + noiseSeed) - 0.5f) * noiseScale;
             // The -90 and -180 base pose gets about ±10 degrees of noise on each axis.
             Vector3 randomRotation = new Vector3(-90 + x, -180 + y, 0 + z);
             graphicsObject.transform.localRotation = Quaternion.Euler(randomRotation);
@@ -63,6 +68,9 @@ public class Skydiver : MonoBehaviour
 
     public void Impact()
     {
+        // A diver already knocked away costs no second life, nor a second impulse.
+        if (isHit)
+            return;
         // Set first so FixedUpdate stops steering before physics takes over.
         isHit = true;
         // Removal costs a life and may end the game.

@@ -24,11 +24,13 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> touching = new();
 
         /// <summary>
-        /// Destroys the current scene and builds the named one; Awake and OnEnable run once all its
-        /// objects exist.
+        /// Disables and destroys the current scene and builds the named one; Awake and OnEnable run
+        /// once all its objects exist.
         /// </summary>
         public static void Load(string name)
         {
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
+                Call(b, "OnDisable");
             foreach (GameObject g in scene)
                 g.destroyed = true;
             scene.Clear();

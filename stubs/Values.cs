@@ -57,7 +57,7 @@ namespace UnityEngine
         /// <summary>
         /// One step of a critically damped spring that reaches the target in about smoothTime.
         /// </summary>
-        static float Damp(float current, float target, ref float velocity, float smoothTime)
+        internal static float Damp(float current, float target, ref float velocity, float smoothTime)
         {
             float omega = 2f / smoothTime;
             float x = omega * Time.deltaTime;
@@ -97,6 +97,15 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
+
+        /// <summary>
+        /// Eases toward the turn of target nearest to current, so the short way round.
+        /// </summary>
+        public static float SmoothDampAngle(float current, float target, ref float velocity, float smoothTime)
+        {
+            float delta = ((target - current) % 360f + 540f) % 360f - 180f;
+            return Vector3.Damp(current, current + delta, ref velocity, smoothTime);
+        }
 
         /// <summary>
         /// Smooth noise in 0..1: a random height at each whole-number point, eased between them.

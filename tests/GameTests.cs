@@ -213,6 +213,20 @@ public class GameTests
     }
 
     [Fact]
+    public void ADiverBetweenTwoWallCellsIsKnockedAwayOnce()
+    {
+        StartGame();
+        Obstacle obstacle = Find<Obstacle>();
+        obstacle.isSolid = true;
+        Skydiver diver = Find<SkydiverManager>().Skydivers[0];
+        diver.transform.position = new Vector3(obstacle.transform.position.x + 3.5f, 0f, obstacle.transform.position.z + 3f);
+        Pass(obstacle);
+        Host.Run("wait 25");
+        // One impulse of 20 up lifts it about 9 units in this time; a second would double that.
+        Assert.InRange(diver.transform.position.y, 0f, 10f);
+    }
+
+    [Fact]
     public void RestartStartsAFreshGame()
     {
         PlayUntilHit();
